@@ -50,6 +50,15 @@ public class CharacterMotor : MonoBehaviour
 			// The new ball gets a push of 500 along x when it appears.
 			objeto.rigidbody.AddForce(velocidad,0,0);
 		}
+		else if(Input.GetButtonDown("Avion") && objeto.name!=avion.name)
+		{
+			objeto.SendMessage("Terminar");
+			objeto = Instantiate(avion, objeto.transform.position, quaternionAvion) as GameObject;
+			objeto.name = avion.name;
+			objeto.transform.parent = transform;
+			
+			CameraFollow.objeto = objeto;
+		}
 	}
 	
 	void FixedUpdate()
