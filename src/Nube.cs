@@ -28,11 +28,10 @@ public class Nube : MonoBehaviour {
 		}
 			
 		
-		// The x and y terms are also subtracted or added each frame, not just z.
 		if (irPositivo)
-			transform.localEulerAngles-=  new Vector3(transform.localEulerAngles.x,transform.localEulerAngles.y, velocidad);
+			transform.localEulerAngles-=  new Vector3(0,0, velocidad);
 		else 
-			transform.localEulerAngles+=  new Vector3(transform.localEulerAngles.x,transform.localEulerAngles.y, velocidad);
+			transform.localEulerAngles+=  new Vector3(0,0, velocidad);
 			
 			
 		
