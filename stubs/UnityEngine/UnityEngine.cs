@@ -150,12 +150,15 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Calls the method on every MonoBehaviour that has it; a message that none takes is an error.
+		// A message that no MonoBehaviour takes is an error.
 		public void SendMessage(string metodo, object valor = null)
 		{
-			if (components.OfType<MonoBehaviour>().Count(b => Engine.Call(b, metodo, valor)) == 0)
+			if (Mandar(metodo, valor) == 0)
 				throw new MissingMethodException(name, metodo);
 		}
+
+		// Calls the method on every MonoBehaviour that has it, and counts them.
+		internal int Mandar(string metodo, object valor) => components.OfType<MonoBehaviour>().ToList().Count(b => Engine.Call(b, metodo, valor));
 
 		internal GameObject Copiar(Dictionary<Object, Object> mapa)
 		{
@@ -428,7 +431,7 @@ namespace UnityEngine
 			foreach (var (a, b) in ahora)
 			{
 				if (a.isTrigger || b.isTrigger)
-					Engine.Enviar(a.gameObject, contactos.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter", b);
+					a.gameObject.Mandar(contactos.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter", b);
 				else if (!contactos.Contains((a, b)))
 				{
 					a.Limites(out var amin, out var amax);
@@ -436,12 +439,12 @@ namespace UnityEngine
 					var punto = Vector3.zero;
 					for (int k = 0; k < 3; k++)
 						punto[k] = (Math.Max(amin[k], bmin[k]) + Math.Min(amax[k], bmax[k])) / 2;
-					Engine.Enviar(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { new ContactPoint { point = punto } } });
+					a.gameObject.Mandar("OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { new ContactPoint { point = punto } } });
 				}
 			}
 			foreach (var (a, b) in contactos)
 				if (!ahora.Contains((a, b)) && (a.isTrigger || b.isTrigger) && colliders.Contains(a) && colliders.Contains(b))
-					Engine.Enviar(a.gameObject, "OnTriggerExit", b);
+					a.gameObject.Mandar("OnTriggerExit", b);
 			contactos = ahora;
 		}
 
@@ -564,12 +567,6 @@ namespace UnityEngine
 		{
 			foreach (var b in All<MonoBehaviour>().Where(b => b.enabled && b.started))
 				Call(b, metodo);
-		}
-
-		internal static void Enviar(GameObject g, string metodo, object valor)
-		{
-			foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
-				Call(b, metodo, valor);
 		}
 
 		internal static void Wake(GameObject g)
