@@ -419,26 +419,25 @@ namespace UnityEngine
 						Sacar(rb, a, b);
 			}
 
+			var limites = colliders.ToDictionary(c => c, c =>
+			{
+				c.Limites(out var min, out var max);
+				return (min, max);
+			});
 			var ahora = new HashSet<(Collider, Collider)>();
 			foreach (var a in colliders)
 				foreach (var b in colliders)
-				{
-					a.Limites(out var amin, out var amax);
-					b.Limites(out var bmin, out var bmax);
-					if (a.gameObject != b.gameObject && Enumerable.Range(0, 3).All(k => amin[k] <= bmax[k] && bmin[k] <= amax[k]))
+					if (a.gameObject != b.gameObject && Enumerable.Range(0, 3).All(k => limites[a].min[k] <= limites[b].max[k] && limites[b].min[k] <= limites[a].max[k]))
 						ahora.Add((a, b));
-				}
 			foreach (var (a, b) in ahora)
 			{
 				if (a.isTrigger || b.isTrigger)
 					a.gameObject.Mandar(contactos.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter", b);
 				else if (!contactos.Contains((a, b)))
 				{
-					a.Limites(out var amin, out var amax);
-					b.Limites(out var bmin, out var bmax);
 					var punto = Vector3.zero;
 					for (int k = 0; k < 3; k++)
-						punto[k] = (Math.Max(amin[k], bmin[k]) + Math.Min(amax[k], bmax[k])) / 2;
+						punto[k] = (Math.Max(limites[a].min[k], limites[b].min[k]) + Math.Min(limites[a].max[k], limites[b].max[k])) / 2;
 					a.gameObject.Mandar("OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { new ContactPoint { point = punto } } });
 				}
 			}
