@@ -71,12 +71,12 @@ public static class Program
 			var linea = g.name + " " + g.transform.position + " " + g.transform.eulerAngles;
 			if (g.animation != null && g.animation.isPlaying)
 				linea += " playing " + g.animation.clip;
-			if (g.GetComponent<Light>() != null)
-				linea += g.GetComponent<Light>().enabled ? " light on" : " light off";
-			if (g.GetComponent<AudioSource>() != null && g.GetComponent<AudioSource>().isPlaying)
+			if (g.GetComponent<Light>() is Light luz)
+				linea += luz.enabled ? " light on" : " light off";
+			if (g.GetComponent<AudioSource>() is AudioSource sonido && sonido.isPlaying)
 				linea += " sound";
-			if (g.GetComponent<Camera>() != null)
-				linea += " fieldOfView " + g.GetComponent<Camera>().fieldOfView;
+			if (g.GetComponent<Camera>() is Camera camara)
+				linea += " fieldOfView " + camara.fieldOfView;
 			if (g.renderer != null)
 				linea += " colour " + g.renderer.material.color;
 			for (var t = g.transform.parent; t != null; t = t.parent)
