@@ -29,8 +29,10 @@ public class Ball : MonoBehaviour
 	{
 		if (jumpBool)
 		{
-			// Cleared at once so the jump force is added a single time until the next landing.
+			// Both are cleared at once so the jump force is added a single time until the next
+			// landing, even when several physics steps run before the next Update.
 			grounded = false;
+			jumpBool = false;
 			rigidbody.AddForce(new Vector3(0, jumpForce, 0));
 		}
 		

@@ -35,6 +35,7 @@ public class Box : MonoBehaviour
 		if (jumpBool )
 		{
 			grounded = false;
+			jumpBool = false;
 			if(!holdingCaja)
 			{
 				animation.Play("Salto");
@@ -95,7 +96,8 @@ public class Box : MonoBehaviour
 		jumpBool = (Input.GetButtonDown("Jump") && grounded);
 		derechaBool = Input.GetAxis("Horizontal") > 0;
 		izquierdaBool = Input.GetAxis("Horizontal") < 0;
-		// Needs a crate in reach; caja keeps the last layer 12 object that was entered.
+		// Needs a crate in reach; caja keeps the last layer 12 object that was entered
+		// while not holding one.
 		takeCaja = Input.GetButtonDown("TakeCaja") && touchingCaja;
 
 		if(takeCaja && !flipping)
@@ -122,11 +124,12 @@ public class Box : MonoBehaviour
 
 	IEnumerator Jumping(Vector3 vector)
 	{
-		// Hand-made arc: rise 0.2, losing 0.005 each frame, until a collision sets grounded.
+		// Hand-made arc: rise 0.2, losing 0.005 each frame, until a collision sets grounded; a pause
+		// (time scale 0) holds it.
 		while(!grounded)
 		{
-			transform.position += vector;
-			vector.y -= gravity;
+			transform.position += vector * Time.timeScale;
+			vector.y -= gravity * Time.timeScale;
 			yield return new WaitForEndOfFrame();
 		}
 	}
@@ -171,7 +174,7 @@ public class Box : MonoBehaviour
 	
 	void OnTriggerEnter(Collider col)
 	{
-		if(col.gameObject.layer == 12)
+		if(col.gameObject.layer == 12 && !holdingCaja)
 		{
 			caja = col.gameObject;
 			touchingCaja = true;
@@ -180,7 +183,7 @@ public class Box : MonoBehaviour
 	
 	void OnTriggerExit(Collider col)
 	{
-		if(col.gameObject.layer == 12)
+		if(col.gameObject.layer == 12 && !holdingCaja)
 		{
 			touchingCaja = false;
 		}

@@ -12,9 +12,10 @@ public class EnemyBehaviour : MonoBehaviour
 
 	void Update()
 	{
-		// Movement is per frame, not scaled by time: 0.01 × mover units each Update.
+		// Movement is per frame, scaled only by the time scale so a pause stops it: 0.01 × mover
+		// units each Update.
 		if (!flipping)
-			transform.position += new Vector3(0.01f*orientation * mover,0,0);
+			transform.position += new Vector3(0.01f*orientation * mover * Time.timeScale,0,0);
 	}
 
 	IEnumerator Flip()

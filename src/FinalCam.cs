@@ -5,10 +5,11 @@ public class FinalCam : MonoBehaviour {
 
 	void OnTriggerEnter(Collider colider) 
 	{
-		if(colider.gameObject.layer == 8)
+		if(colider.gameObject.layer == 8 && enabled)
 		{
 			StartCoroutine(AlejarCamera());
-			// Disabling the script does not stop the coroutine it has already started.
+			// Disabling the script does not stop the coroutine it has already started; trigger
+			// messages still reach it, hence the enabled check.
 			enabled = false;
 		}
 	}

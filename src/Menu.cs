@@ -97,7 +97,7 @@ public class Menu : MonoBehaviour
 	
 	/// <summary>
 	/// The game freezes only after the menu has finished sliding down, because timeScale 0 would
-	/// stall the animation.
+	/// stall the animation, and only if resume was not clicked meanwhile.
 	/// </summary>
 	IEnumerator EsperarPausa()
 	{
@@ -106,7 +106,8 @@ public class Menu : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 		
-		Time.timeScale = 0;
+		if(bajado)
+			Time.timeScale = 0;
 	}
 	
 	public void Continuar()

@@ -66,6 +66,13 @@ public class JuegoTests
 		Jugar("take");
 		Assert.Null(caja.transform.parent);
 		Assert.Equal(RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezePositionZ, caja.rigidbody.constraints);
+		// Carried into another crate's reach and out of it, the held one is still the one dropped.
+		UnityEngine.Object.Instantiate(caja, new Vector3(0, 0.5f, 0), Quaternion.Euler(Vector3.zero));
+		Jugar("take", "left 5", "wait 50", "take");
+		Assert.Null(caja.transform.parent);
+		Assert.NotNull(caja.rigidbody);
+		Jugar("take", "right 20", "wait 50", "take");
+		Assert.Null(caja.transform.parent);
 	}
 
 	[Fact]
@@ -249,11 +256,16 @@ public class JuegoTests
 	{
 		var menu = Buscar("menu").animation;
 		var resume = Buscar("resume").renderer.material;
-		Jugar("esc", "esc");
+		var enemigo = Buscar("enemigo").transform;
+		Jugar("jump", "esc", "esc");
 		Assert.Equal("Bajar", menu.clip);
 		Assert.Equal(1, Time.timeScale);
 		Jugar("wait 30");
 		Assert.Equal(0, Time.timeScale);
+		// The pause holds the enemy and a jump in mid-air.
+		var (x, y) = (enemigo.position.x, Forma.position.y);
+		Jugar("wait 10");
+		Assert.Equal((x, y), (enemigo.position.x, Forma.position.y));
 		Raton("resume");
 		Assert.Equal(new Color32(32, 20, 6, 255), resume.color);
 		Jugar("mouse 100 100");
@@ -265,6 +277,12 @@ public class JuegoTests
 		Jugar("wait 30", "esc", "wait 30", "esc");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal("Subir", menu.clip);
+		// Resume clicked while the menu still slides down keeps the game running.
+		Jugar("wait 30", "esc", "wait 5");
+		Raton("resume");
+		Jugar("click", "wait 40");
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(menu.isPlaying);
 	}
 
 	[Fact]
