@@ -8,7 +8,7 @@ public class BoxGround : MonoBehaviour
 	private AudioSource audioSource;
 	private Vector3 position;
 	private Quaternion angles;
-	private GameObject gameObject;
+	private GameObject polvo;
 	private bool grounded;
 
 	void Start()
@@ -28,11 +28,11 @@ public class BoxGround : MonoBehaviour
 
 			// The dust spawns at the first contact point, then is reparented and given a fixed
 			// local pose so it follows this object.
-			gameObject = Instantiate(polvoParticles, col.contacts[0].point, angles) as GameObject;
-			gameObject.transform.parent = transform;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localEulerAngles = new Vector3(270,180,0);
-			gameObject.transform.localPosition = new Vector3(0.0178698f,-.07332426f,0.1049937f);
+			polvo = Instantiate(polvoParticles, col.contacts[0].point, angles) as GameObject;
+			polvo.transform.parent = transform;
+			polvo.transform.localScale = Vector3.one;
+			polvo.transform.localEulerAngles = new Vector3(270,180,0);
+			polvo.transform.localPosition = new Vector3(0.0178698f,-.07332426f,0.1049937f);
 		}
 	}
 }
