@@ -8,7 +8,7 @@ public class CharacterMotor : MonoBehaviour
 	public GameObject objeto;
 	
 	private Quaternion quaternionZero;
-	private Quaternion quaternionX90;
+	private Quaternion quaternionY90;
 	private Quaternion quaternionAvion;
 
 	private float velocidad= 500;
@@ -17,7 +17,7 @@ public class CharacterMotor : MonoBehaviour
 	void Start()
 	{
 		quaternionZero.eulerAngles = Vector3.zero;
-		quaternionX90.eulerAngles = new Vector3(0,90,0);
+		quaternionY90.eulerAngles = new Vector3(0,90,0);
 		quaternionAvion.eulerAngles = new Vector3(0,90,-10);
 
         CameraFollow.objeto = objeto;
@@ -32,7 +32,7 @@ public class CharacterMotor : MonoBehaviour
 			// The old shape plays its exit animation and destroys itself; the new one spawns at
 			// the same spot.
 			objeto.SendMessage("Terminar");
-            objeto = Instantiate(box, objeto.transform.position, quaternionX90) as GameObject;
+            objeto = Instantiate(box, objeto.transform.position, quaternionY90) as GameObject;
 			objeto.name = box.name;
 			objeto.transform.parent = transform;
 			
