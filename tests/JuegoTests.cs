@@ -1,5 +1,5 @@
 // Each test plays level1 from the example with its commands, as a user would, and reads the scene
-// back; the numbers follow the jobs in ../shared/jobs.md.
+// back.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -38,7 +38,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job01_box_anda_gira_y_salta_solo_desde_el_suelo()
+	public void box_anda_gira_y_salta_solo_desde_el_suelo()
 	{
 		Jugar("right 10", "wait 1");
 		Assert.Equal(1, Forma.position.x, 3);
@@ -55,7 +55,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job02_box_coge_y_suelta_solo_la_caja_a_su_alcance()
+	public void box_coge_y_suelta_solo_la_caja_a_su_alcance()
 	{
 		var caja = Buscar("caja");
 		Jugar("take");
@@ -76,7 +76,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job03_ball_rueda_y_salta_solo_desde_el_suelo()
+	public void ball_rueda_y_salta_solo_desde_el_suelo()
 	{
 		Jugar("ball", "wait 5");
 		var cuerpo = Forma.rigidbody;
@@ -91,7 +91,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job04_avion_avanza_y_se_inclina_entre_limites()
+	public void avion_avanza_y_se_inclina_entre_limites()
 	{
 		Jugar("avion", "wait 1");
 		var x = Forma.position.x;
@@ -109,7 +109,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job05_cambia_de_forma_salvo_a_la_que_ya_es()
+	public void cambia_de_forma_salvo_a_la_que_ya_es()
 	{
 		var box = Forma.gameObject;
 		Jugar("box");
@@ -131,7 +131,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job06_la_camara_sigue_a_la_forma()
+	public void la_camara_sigue_a_la_forma()
 	{
 		Jugar("right 10", "wait 1");
 		Assert.Equal(new Vector3(Forma.position.x, Forma.position.y + 1.12f, -7), Camera.main.transform.position);
@@ -139,7 +139,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job07_al_caer_suena_y_deja_polvo()
+	public void al_caer_suena_y_deja_polvo()
 	{
 		var sonido = Forma.GetComponent<AudioSource>();
 		sonido.isPlaying = false;
@@ -152,7 +152,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job08_el_boton_abre_la_puerta_mientras_esta_pulsado()
+	public void el_boton_abre_la_puerta_mientras_esta_pulsado()
 	{
 		var boton = Buscar("botonPuerta").animation;
 		var puerta = Buscar("puerta").animation;
@@ -165,7 +165,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job09_el_boton_mueve_el_ascensor_entre_sus_limites()
+	public void el_boton_mueve_el_ascensor_entre_sus_limites()
 	{
 		var ascensor = Buscar("ascensor").transform;
 		Jugar("right 16", "take", "right 240");
@@ -179,7 +179,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job10_el_checkpoint_guarda_el_punto_y_desaparece()
+	public void el_checkpoint_guarda_el_punto_y_desaparece()
 	{
 		Jugar("right 125");
 		Assert.Null(Buscar("checkpoint"));
@@ -193,7 +193,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job11_aparece_al_empezar_y_tras_el_reset_una_sola_vez()
+	public void el_jugador_aparece_al_empezar_y_tras_el_reset_una_sola_vez()
 	{
 		Assert.Equal(new Vector3(0, 0.5f, 0), Buscar("player(Clone)").transform.position);
 		var enemigo = Buscar("enemigo");
@@ -204,7 +204,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job12_el_agua_salpica_y_reinicia_poco_despues()
+	public void el_agua_salpica_y_reinicia_poco_despues()
 	{
 		Jugar("right 16", "take", "right 260");
 		Sonido.isPlaying = false;
@@ -218,7 +218,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job13_el_enemigo_anda_y_se_gira_en_las_marcas()
+	public void el_enemigo_anda_y_se_gira_en_las_marcas()
 	{
 		var enemigo = Buscar("enemigo").transform;
 		var x = enemigo.position.x;
@@ -232,7 +232,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job13_una_caja_mata_al_enemigo_con_su_sonido()
+	public void una_caja_mata_al_enemigo_con_su_sonido()
 	{
 		Jugar("right 16", "take", "right 180");
 		Assert.Null(Buscar("enemigo"));
@@ -241,7 +241,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job14_al_final_la_camara_se_abre_hasta_130()
+	public void al_final_la_camara_se_abre_hasta_130()
 	{
 		Jugar("right 16", "take", "right 260", "jump", "right 130");
 		var vista = Camera.main.fieldOfView;
@@ -252,7 +252,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job15_el_menu_pausa_marca_y_sigue()
+	public void el_menu_pausa_marca_y_sigue()
 	{
 		var menu = Buscar("menu").animation;
 		var resume = Buscar("resume").renderer.material;
@@ -286,7 +286,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job16_la_nube_se_mece_en_z_y_avanza_sin_perder_su_giro()
+	public void la_nube_se_mece_en_z_y_avanza_sin_perder_su_giro()
 	{
 		var nube = Buscar("nube").transform;
 		var x = nube.position.x;
@@ -301,7 +301,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job17_la_luz_roja_cambia_cada_1_5_segundos()
+	public void la_luz_roja_cambia_cada_1_5_segundos()
 	{
 		var luz = Buscar("luz").GetComponent<Light>();
 		Jugar("wait 70");
@@ -315,7 +315,7 @@ public class JuegoTests
 	}
 
 	[Fact]
-	public void Job18_gira_una_decima_de_grado_cada_frame()
+	public void el_girar_trigger_gira_una_decima_de_grado_cada_frame()
 	{
 		var objeto = Buscar("girar").transform;
 		var giro = objeto.eulerAngles.y;
